@@ -1,0 +1,275 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Web;
+
+namespace Scrum.Helpers
+{
+    /// <summary>
+    /// Role provider that keeps roles as Profile rows, joins users to roles through Permission
+    /// rows, and treats "admin" as a built-in role taken from the IsAdmin flag on User rather than
+    /// from Profile.
+    /// </summary>
+    public class ScrumRoleProvider : System.Web.Security.RoleProvider
+    {
+        public override void AddUsersToRoles(string[] usernames, string[] roleNames)
+        {
+            throw new NotSupportedException();
+        }
+
+        public override string ApplicationName
+        {
+            get
+            {
+                throw new NotSupportedException();
+            }
+            set
+            {
+                throw new NotSupportedException();
+            }
+        }
+
+        /// <summary>
+        /// Adds a Profile with the given name. Nothing here checks for an existing role of the same
+        /// name.
+        /// </summary>
+        public override void CreateRole(string roleName)
+        {
+            using (var context = new Scrum.Models.ScrumEntities())
+            {
+                var newUserRole = new Scrum.Models.Profile();
+                newUserRole.Name = roleName;
+                context.Profile.Add(newUserRole);
+                context.SaveChanges();
+            }
+        }
+
+        /// <summary>
+        /// Returns false both when no role has this name and when the lookup or save throws.
+        /// throwOnPopulatedRole is not consulted. The built-in "admin" role has no Profile row, so
+        /// it is never deleted.
+        /// </summary>
+        public override bool DeleteRole(string roleName, bool throwOnPopulatedRole)
+        {
+            bool success = false;
+            using (var context = new Scrum.Models.ScrumEntities())
+            {
+                try
+                {
+                    // SingleOrDefault throws if two profiles share the name, and that lands in the
+                    // catch as a false result.
+                    var userRole = context.Profile.Where(r => r.Name == roleName).SingleOrDefault();
+                    if (userRole != null)
+                    {
+                        context.Profile.Remove(userRole);
+                        context.SaveChanges();
+                        success = true;
+                    }
+                }
+                catch
+                {
+                    success = false;
+                }
+            }
+
+            return success;
+        }
+
+        /// <summary>
+        /// The "admin" branch ignores usernameToMatch and lists every administrator. The other
+        /// branch compares names with equality, so it yields at most that one user.
+        /// </summary>
+        public override string[] FindUsersInRole(string roleName, string usernameToMatch)
+        {
+            List<string> users = new List<string>();
+
+            using (var context = new Scrum.Models.ScrumEntities())
+            {
+                try
+                {
+                    if (roleName == "admin")
+                    {
+                        var name = context.User.Where(ua => ua.IsAdmin == 1);
+                        if (name != null)
+                        {
+                            foreach (var user in name)
+                            {
+                                users.Add(user.Name);
+                            }
+                        }
+                    }
+                    else
+                    {
+                        // Distinct keeps a user listed once even when several Permission rows link
+                        // them to the role.
+                        var name = context.Permission.Where(uir => uir.Profile.Name == roleName && uir.User.Name == usernameToMatch).Select(uir => uir.User.Name).Distinct();
+                        if (name != null)
+                        {
+                            foreach (var user in name)
+                            {
+                                users.Add(user);
+                            }
+                        }
+                    }
+                }
+                catch
+                {
+                    
+                }
+            }
+
+            string[] array = users.ToArray();
+            return array;
+        }
+
+        public override string[] GetAllRoles()
+        {
+            List<string> listRoles = new List<string>();
+
+            using (var context = new Scrum.Models.ScrumEntities())
+            {
+                try
+                {
+                    var roles = from r in context.Profile select r;
+                    foreach (var role in roles)
+                    {
+                        listRoles.Add(role.Name);
+                    }
+                    // "admin" is appended after the Profile names because it exists only as a
+                    // flag. If a Profile is also named "admin", the name appears twice.
+                    listRoles.Add("admin");
+                }
+                catch
+                {
+
+                }
+            }
+
+            return listRoles.ToArray();
+        }
+
+        public override string[] GetRolesForUser(string username)
+        {
+            List<string> listRoles = new List<string>();
+            using (var context = new Scrum.Models.ScrumEntities())
+            {
+                try
+                {
+                    // Distinct removes repeats when a user has several permissions under one
+                    // profile.
+                    var rolesForUser = context.Permission.Where(r => r.User.Name == username).Select(r => r.Profile.Name).Distinct();
+                    foreach (var role in rolesForUser)
+                    {
+                        listRoles.Add(role);
+                    }
+
+                    var user = context.User.Where(us => us.Name == username).FirstOrDefault();
+                    if (user != null)
+                    {
+                        // Administrators get "admin" on top of their permission roles. A user with
+                        // no User row gets only permission roles.
+                        if (user.IsAdmin == 1)
+                        {
+                            listRoles.Add("admin");
+                        }
+                    }   
+                }
+                catch
+                {
+
+                }
+            }
+
+            var array = listRoles.ToArray();
+            return array;
+        }
+
+        public override string[] GetUsersInRole(string roleName)
+        {
+            List<string> users = new List<string>();
+            using (var context = new Scrum.Models.ScrumEntities())
+            {
+                try
+                {
+                    var userRoles = context.Permission.Where(uir => uir.Profile.Name == roleName).Select(uir => uir.User.Name).Distinct();
+                    if (userRoles != null)
+                    {
+                        foreach (var role in userRoles)
+                        {
+                            users.Add(role);
+                        }
+                    }
+
+                    // All administrators are added whatever roleName is, with no de-duplication
+                    // against the permission list. An administrator who also holds the role by
+                    // permission is listed twice.
+                    var admin = context.User.Where(ua => ua.IsAdmin == 1).Select(ua => ua.Name);
+                    if (admin != null)
+                    {
+                        foreach (var name in admin)
+                        {
+                            users.Add(name);
+                        }
+                    }
+                }
+                catch
+                {
+
+                }
+            }
+
+            var array = users.ToArray();
+            return array;
+        }
+
+        /// <summary>
+        /// Only Permission rows are checked, so an IsAdmin user returns false for "admin" unless a
+        /// Profile named "admin" links them. GetRolesForUser would still report "admin" for that
+        /// user.
+        /// </summary>
+        public override bool IsUserInRole(string username, string roleName)
+        {
+            bool isInRole = false;
+            using (var context = new Scrum.Models.ScrumEntities())
+            {
+                try
+                {
+                    var isUserAndRole = context.Permission.Where(uir => uir.User.Name == username && uir.Profile.Name == roleName);
+                    if (isUserAndRole.Any())
+                    {
+                        isInRole = true;
+                    }
+                }
+                catch
+                {
+                    isInRole = false;
+                }
+            }
+
+            return isInRole;
+        }
+
+        public override void RemoveUsersFromRoles(string[] usernames, string[] roleNames)
+        {
+            throw new NotSupportedException();
+        }
+
+        /// <summary>
+        /// Unlike the other lookups, this one has no catch, so database errors reach the caller.
+        /// "admin" exists only if a Profile row carries that name.
+        /// </summary>
+        public override bool RoleExists(string roleName)
+        {
+            bool exists = false;
+            using (var context = new Scrum.Models.ScrumEntities())
+            {
+                if (context.Profile.Any(r => r.Name == roleName))
+                {
+                    exists = true;
+                }
+            }
+
+            return exists;
+        }
+    }
+}

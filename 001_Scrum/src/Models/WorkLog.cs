@@ -1,0 +1,18 @@
+namespace Scrum.Models
+{
+    public partial class WorkLog
+    {
+        public long WorkLogId { get; set; }
+        public int UserId { get; set; }
+        public long TaskId { get; set; }
+        public long SprintId { get; set; }
+        /// <summary>
+        /// Decimal keeps time totals exact when many log entries are summed.
+        /// </summary>
+        public decimal TimeSpent { get; set; }
+    
+        public virtual Sprint Sprint { get; set; }
+        public virtual Task Task { get; set; }
+        public virtual User User { get; set; }
+    }
+}

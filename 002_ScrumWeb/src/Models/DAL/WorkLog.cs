@@ -1,0 +1,20 @@
+using System;
+
+namespace Scrum.Web.Models.DAL
+{
+    /// <summary>
+    /// One row per time entry a user logs against a task, also tied to the task's sprint.
+    /// </summary>
+    public class WorkLog : IEntity
+    {
+        public long WorkLogId { get; set; }
+        public Int32 UserId { get; set; }
+        public Int64 TaskId { get; set; }
+        public Int64 SprintId { get; set; }
+        public decimal TimeSpent { get; set; }
+        public System.DateTime DateInserted { get; set; }
+        public virtual Sprint Sprint { get; set; }
+        public virtual Task Task { get; set; }
+        public virtual User User { get; set; }
+    }
+}
