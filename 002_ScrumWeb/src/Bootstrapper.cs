@@ -4,10 +4,11 @@ using System.Linq;
 using System.Web.Mvc;
 using System.Web.UI;
 using AutoMapper;
-using Microsoft.Practices.Unity;
+using Unity;
 using Scrum.Web.Helpers;
 using Scrum.Web.Models;
 using Scrum.Web.Models.DAL;
+using Profile = Scrum.Web.Models.DAL.Profile;
 using Scrum.Web.Models.UI;
 using Unity.Mvc4;
 
@@ -64,69 +65,71 @@ namespace Scrum.Web
         /// </summary>
         public static void RegisterAutoMapper()
         {
+            Mapper.Initialize(cfg =>
+            {
             #region Users
 
             // Password fields are never filled from the stored user, so the edit form always
             // starts with them blank.
-            Mapper.CreateMap<User, PersonalDataEditModel>()
+            cfg.CreateMap<User, PersonalDataEditModel>()
                 .ForMember(dto => dto.NewPassword, opt => opt.Ignore())
                 .ForMember(dto => dto.ConfirmPassword, opt => opt.Ignore());
 
             #endregion
 
             #region Project
-            Mapper.CreateMap<Project, ProjectListModel>();
-            Mapper.CreateMap<Project, ProjectEditModel>();
-            Mapper.CreateMap<Project, ProjectDetailModel>();
+            cfg.CreateMap<Project, ProjectListModel>();
+            cfg.CreateMap<Project, ProjectEditModel>();
+            cfg.CreateMap<Project, ProjectDetailModel>();
             // Profile ids 1, 2 and 3 are split into owners, scrum masters and developers. A
             // permission with any other profile id appears in none of the lists, and a new profile
             // needs its own member here.
-            Mapper.CreateMap<Project, ProjectRoleListModel>()
+            cfg.CreateMap<Project, ProjectRoleListModel>()
                 .ForMember(dto => dto.Owners,
-                    opt => opt.ResolveUsing(obj => obj.Permission.Where(cond => cond.ProfileId == 1).Select(us => us.User)))
+                    opt => opt.MapFrom(obj => obj.Permission.Where(cond => cond.ProfileId == 1).Select(us => us.User)))
                 .ForMember(dto => dto.ScrumMasters,
-                    opt => opt.ResolveUsing(obj => obj.Permission.Where(cond => cond.ProfileId == 2).Select(us => us.User)))
+                    opt => opt.MapFrom(obj => obj.Permission.Where(cond => cond.ProfileId == 2).Select(us => us.User)))
                 .ForMember(dto => dto.Developers,
-                    opt => opt.ResolveUsing(obj => obj.Permission.Where(cond => cond.ProfileId == 3).Select(us => us.User)));
-            Mapper.CreateMap<User, ProjectRoleListModelUser>();
+                    opt => opt.MapFrom(obj => obj.Permission.Where(cond => cond.ProfileId == 3).Select(us => us.User)));
+            cfg.CreateMap<User, ProjectRoleListModelUser>();
             // Callers must build the tuple as (project, profile, candidate users) in that order,
             // since each member reads a fixed ItemN. SelectedUserId is left unset so the form
             // starts with no choice.
-            Mapper.CreateMap<Tuple<Project, Profile, IEnumerable<User>>, ProjectCreateRoleModel>()
+            cfg.CreateMap<Tuple<Project, Profile, IEnumerable<User>>, ProjectCreateRoleModel>()
                 .ForMember(dto => dto.ProjectId,
-                    opt => opt.ResolveUsing(obj => obj.Item1.ProjectId))
+                    opt => opt.MapFrom(obj => obj.Item1.ProjectId))
                 .ForMember(dto => dto.ProjectShortName,
-                    opt => opt.ResolveUsing(obj => obj.Item1.ShortName))
+                    opt => opt.MapFrom(obj => obj.Item1.ShortName))
                 .ForMember(dto => dto.ProjectName,
-                    opt => opt.ResolveUsing(obj => obj.Item1.Name))
+                    opt => opt.MapFrom(obj => obj.Item1.Name))
                 .ForMember(dto => dto.ProfileId,
-                    opt => opt.ResolveUsing(obj => obj.Item2.ProfileId))
+                    opt => opt.MapFrom(obj => obj.Item2.ProfileId))
                 .ForMember(dto => dto.ProfileName,
-                    opt => opt.ResolveUsing(obj => obj.Item2.Name))
+                    opt => opt.MapFrom(obj => obj.Item2.Name))
                 .ForMember(dto => dto.Users,
-                                       opt => opt.ResolveUsing(obj => obj.Item3))
+                                       opt => opt.MapFrom(obj => obj.Item3))
                 .ForMember(dto => dto.SelectedUserId,
                                         opt => opt.Ignore());
             // The project sequence itself becomes Projects, and the selection starts empty.
-            Mapper.CreateMap<IEnumerable<Project>, ProjectSelectorModel>()
+            cfg.CreateMap<IEnumerable<Project>, ProjectSelectorModel>()
                 .ForMember(dto => dto.Projects,
-                    opt => opt.ResolveUsing(obj => obj))
+                    opt => opt.MapFrom(obj => obj))
                     .ForMember(dto => dto.SelectedProjects,
                                        opt => opt.Ignore());
-            Mapper.CreateMap<Project, ProjectSelectorProjectModel>();
+            cfg.CreateMap<Project, ProjectSelectorProjectModel>();
 
             #endregion
 
             #region Users
-            Mapper.CreateMap<User, UserListModel>();
-            Mapper.CreateMap<User, UserEditModel>();
-            Mapper.CreateMap<User, UserDetailModel>();
+            cfg.CreateMap<User, UserListModel>();
+            cfg.CreateMap<User, UserEditModel>();
+            cfg.CreateMap<User, UserDetailModel>();
             // Both password fields start blank, so a new password must always be typed in.
-            Mapper.CreateMap<User, UserNewPasswordModel>()
+            cfg.CreateMap<User, UserNewPasswordModel>()
                 .ForMember(dto => dto.Password, opt => opt.Ignore())
                 .ForMember(dto => dto.ConfirmPassword, opt => opt.Ignore());
             // Role lists are not filled from the user and must be set after mapping.
-            Mapper.CreateMap<User, UserRoleListModel>()
+            cfg.CreateMap<User, UserRoleListModel>()
                 .ForMember(dto => dto.Owners, opt => opt.Ignore())
                 .ForMember(dto => dto.ScrumMasters, opt => opt.Ignore())
                 .ForMember(dto => dto.Developers, opt => opt.Ignore());
@@ -137,23 +140,23 @@ namespace Scrum.Web
             // Backlog items with status id 3 are left out, and the rest are listed by ascending
             // priority. The sprint create screen uses the same filter and order, so both lists
             // match.
-            Mapper.CreateMap<Project, ProductBackLogListModel>()
-                .ForMember(dto => dto.UserHistories, opt => opt.ResolveUsing(obj => obj.UserHistory.Where(uh => uh.UserHistoryStatusId != 3).OrderBy(uh => uh.Priority)));
+            cfg.CreateMap<Project, ProductBackLogListModel>()
+                .ForMember(dto => dto.UserHistories, opt => opt.MapFrom(obj => obj.UserHistory.Where(uh => uh.UserHistoryStatusId != 3).OrderBy(uh => uh.Priority)));
             // An item may be deleted only while it has no tasks. One with even a single task gets
             // CanDelete false.
-            Mapper.CreateMap<UserHistory, ProductBackLogUserHistoryModel>()
-                .ForMember(dto => dto.CanDelete, opt => opt.ResolveUsing(obj => obj.Task.Count == 0));
-            Mapper.CreateMap<Tuple<Project, IQueryable<UserHistoryStatus>>, ProductBackLogCreateModel>()
-                .ForMember(dto => dto.ProjectId, opt => opt.ResolveUsing(obj => obj.Item1.ProjectId))
-                .ForMember(dto => dto.ProjectName, opt => opt.ResolveUsing(obj => obj.Item1.Name))
+            cfg.CreateMap<UserHistory, ProductBackLogUserHistoryModel>()
+                .ForMember(dto => dto.CanDelete, opt => opt.MapFrom(obj => obj.Task.Count == 0));
+            cfg.CreateMap<Tuple<Project, IQueryable<UserHistoryStatus>>, ProductBackLogCreateModel>()
+                .ForMember(dto => dto.ProjectId, opt => opt.MapFrom(obj => obj.Item1.ProjectId))
+                .ForMember(dto => dto.ProjectName, opt => opt.MapFrom(obj => obj.Item1.Name))
                 .ForMember(dto => dto.Name, opt => opt.Ignore())
                 .ForMember(dto => dto.UserHistoryStatusId, opt => opt.Ignore())
                 .ForMember(dto => dto.Priority, opt => opt.Ignore())
                 .ForMember(dto => dto.Description, opt => opt.Ignore())
                 .ForMember(dto => dto.Estimation, opt => opt.Ignore())
-                .ForMember(dto => dto.UserHistoryStatus, opt => opt.ResolveUsing(obj => obj.Item2));
-            Mapper.CreateMap<UserHistory, ProductBackLogEditModel>();
-            Mapper.CreateMap<UserHistoryStatus, ProductBackLogUserHistoryStatusModel>();
+                .ForMember(dto => dto.UserHistoryStatus, opt => opt.MapFrom(obj => obj.Item2));
+            cfg.CreateMap<UserHistory, ProductBackLogEditModel>();
+            cfg.CreateMap<UserHistoryStatus, ProductBackLogUserHistoryStatusModel>();
             #endregion $end: product backlogs
 
             #region Sprints
@@ -162,72 +165,73 @@ namespace Scrum.Web
             // lookup so that with no current sprint the dates map to null and SprintId maps to 0.
             // SingleOrDefault throws if two sprints both enclose today, so sprint ranges must not
             // overlap.
-            Mapper.CreateMap<Project, SprintListModel>()
+            cfg.CreateMap<Project, SprintListModel>()
                 .ForMember(dto => dto.CanCreateSprint, opt => opt.Ignore())
                 .ForMember(dto => dto.CanFinnishSprint, opt => opt.Ignore())
                 .ForMember(dto => dto.CanAssignOrFinnishTask, opt => opt.Ignore())
                 .ForMember(dto => dto.BeginDate,
-                           opt => opt.ResolveUsing(obj => obj.Sprint.Any(spr => (spr.BeginDate <= DateTime.Today && DateTime.Today <= spr.FinnishDate)) ? (DateTime?)obj.Sprint.SingleOrDefault(spr => (spr.BeginDate <= DateTime.Today && DateTime.Today <= spr.FinnishDate)).BeginDate : null))
+                           opt => opt.MapFrom(obj => obj.Sprint.Any(spr => (spr.BeginDate <= DateTime.Today && DateTime.Today <= spr.FinnishDate)) ? (DateTime?)obj.Sprint.SingleOrDefault(spr => (spr.BeginDate <= DateTime.Today && DateTime.Today <= spr.FinnishDate)).BeginDate : null))
                 .ForMember(dto => dto.FinnishDate,
-                           opt => opt.ResolveUsing(obj => obj.Sprint.Any(spr => (spr.BeginDate <= DateTime.Today && DateTime.Today <= spr.FinnishDate)) ? (DateTime?)obj.Sprint.SingleOrDefault(spr => (spr.BeginDate <= DateTime.Today && DateTime.Today <= spr.FinnishDate)).FinnishDate : null))
+                           opt => opt.MapFrom(obj => obj.Sprint.Any(spr => (spr.BeginDate <= DateTime.Today && DateTime.Today <= spr.FinnishDate)) ? (DateTime?)obj.Sprint.SingleOrDefault(spr => (spr.BeginDate <= DateTime.Today && DateTime.Today <= spr.FinnishDate)).FinnishDate : null))
                 .ForMember(dto => dto.SprintId,
-                           opt => opt.ResolveUsing(obj => obj.Sprint.Any(spr => (spr.BeginDate <= DateTime.Today && DateTime.Today <= spr.FinnishDate)) ? obj.Sprint.SingleOrDefault(spr => (spr.BeginDate <= DateTime.Today && DateTime.Today <= spr.FinnishDate)).SprintId : 0))
+                           opt => opt.MapFrom(obj => obj.Sprint.Any(spr => (spr.BeginDate <= DateTime.Today && DateTime.Today <= spr.FinnishDate)) ? obj.Sprint.SingleOrDefault(spr => (spr.BeginDate <= DateTime.Today && DateTime.Today <= spr.FinnishDate)).SprintId : 0))
                 .ForMember(dto => dto.Tasks,
-                           opt => opt.ResolveUsing(obj => obj.UserHistory.Where(usr => (usr.SprintBackLogUserHistory.Any(sprbl => sprbl.SprintId == obj.Sprint.Where(spr => (spr.BeginDate.Date <= DateTime.Today && DateTime.Today <= spr.FinnishDate.Date)).DefaultIfEmpty(new Sprint()).Single().SprintId))).OrderBy(uh => uh.Priority).SelectMany(uh => uh.Task)));
-            Mapper.CreateMap<Project, SprintCreateModel>()
+                           opt => opt.MapFrom(obj => obj.UserHistory.Where(usr => (usr.SprintBackLogUserHistory.Any(sprbl => sprbl.SprintId == obj.Sprint.Where(spr => (spr.BeginDate.Date <= DateTime.Today && DateTime.Today <= spr.FinnishDate.Date)).DefaultIfEmpty(new Sprint()).Single().SprintId))).OrderBy(uh => uh.Priority).SelectMany(uh => uh.Task)));
+            cfg.CreateMap<Project, SprintCreateModel>()
                 .ForMember(dto => dto.BeginDate, opt => opt.Ignore())
                 .ForMember(dto => dto.FinnishDate, opt => opt.Ignore())
-                .ForMember(dto => dto.UserHistories, opt => opt.ResolveUsing(obj => obj.UserHistory.Where(uh => uh.UserHistoryStatusId != 3).OrderBy(uh => uh.Priority)));
-            Mapper.CreateMap<UserHistory, SprintUserHistoryModel>()
+                .ForMember(dto => dto.UserHistories, opt => opt.MapFrom(obj => obj.UserHistory.Where(uh => uh.UserHistoryStatusId != 3).OrderBy(uh => uh.Priority)));
+            cfg.CreateMap<UserHistory, SprintUserHistoryModel>()
                 .ForMember(dto => dto.Selected, opt => opt.Ignore())
-                .ForMember(dto => dto.TotalTaskEstimation, opt => opt.ResolveUsing(obj => obj.Task.Sum(task => task.Estimation)));
-            Mapper.CreateMap<Task, SprintTaskModel>()
-                .ForMember(dto => dto.ProjectId, opt => opt.ResolveUsing(obj => obj.UserHistory.ProjectId))
+                .ForMember(dto => dto.TotalTaskEstimation, opt => opt.MapFrom(obj => obj.Task.Sum(task => task.Estimation)));
+            cfg.CreateMap<Task, SprintTaskModel>()
+                .ForMember(dto => dto.ProjectId, opt => opt.MapFrom(obj => obj.UserHistory.ProjectId))
                 .ForMember(dto => dto.Developers, opt => opt.Ignore())
-                .ForMember(dto => dto.TaskStatus, opt => opt.ResolveUsing(obj => obj.TaskStatus.Name))
-                .ForMember(dto => dto.TotalWorkLog, opt => opt.ResolveUsing(obj => obj.WorkLog.Sum(wl => wl.TimeSpent)))
-                .ForMember(dto => dto.AssignedUserName, opt => opt.ResolveUsing(obj => obj.User != null ? obj.User.Name : string.Empty));
-            Mapper.CreateMap<UserHistory, SprintEditModel>()
-                .ForMember(dto => dto.Tasks, opt => opt.ResolveUsing(obj => obj.Task));
+                .ForMember(dto => dto.TaskStatus, opt => opt.MapFrom(obj => obj.TaskStatus.Name))
+                .ForMember(dto => dto.TotalWorkLog, opt => opt.MapFrom(obj => obj.WorkLog.Sum(wl => wl.TimeSpent)))
+                .ForMember(dto => dto.AssignedUserName, opt => opt.MapFrom(obj => obj.User != null ? obj.User.Name : string.Empty));
+            cfg.CreateMap<UserHistory, SprintEditModel>()
+                .ForMember(dto => dto.Tasks, opt => opt.MapFrom(obj => obj.Task));
             // Only the backlog item name is copied. This seeds a new task form under that item,
             // and every task field is left for the user to fill.
-            Mapper.CreateMap<UserHistory, SprintTaskModel>()
+            cfg.CreateMap<UserHistory, SprintTaskModel>()
                 .ForMember(dto => dto.TaskId, opt => opt.Ignore())
                 .ForMember(dto => dto.TaskStatusId, opt => opt.Ignore())
                 .ForMember(dto => dto.TaskStatus, opt => opt.Ignore())
                 .ForMember(dto => dto.AssignedUserId, opt => opt.Ignore())
-                .ForMember(dto => dto.UserHistoryName, opt => opt.ResolveUsing(obj => obj.Name))
+                .ForMember(dto => dto.UserHistoryName, opt => opt.MapFrom(obj => obj.Name))
                 .ForMember(dto => dto.Name, opt => opt.Ignore())
                 .ForMember(dto => dto.Description, opt => opt.Ignore())
                 .ForMember(dto => dto.Developers, opt => opt.Ignore())
                 .ForMember(dto => dto.TotalWorkLog, opt => opt.Ignore())
                 .ForMember(dto => dto.AssignedUserName, opt => opt.Ignore());
-            Mapper.CreateMap<User, SprintUserModel>();
-            Mapper.CreateMap<Task, SprintAssignTaskModel>()
-                .ForMember(dto => dto.ProjectId, opt => opt.ResolveUsing(obj => obj.UserHistory.ProjectId))
+            cfg.CreateMap<User, SprintUserModel>();
+            cfg.CreateMap<Task, SprintAssignTaskModel>()
+                .ForMember(dto => dto.ProjectId, opt => opt.MapFrom(obj => obj.UserHistory.ProjectId))
                 .ForMember(dto => dto.Developers, opt => opt.Ignore())
                 .ForMember(dto => dto.SprintId, opt => opt.Ignore());
-            Mapper.CreateMap<Task, SprintFinnishTaskModel>()
-                .ForMember(dto => dto.ProjectId, opt => opt.ResolveUsing(obj => obj.UserHistory.ProjectId))
-                .ForMember(dto => dto.AssignedUserName, opt => opt.ResolveUsing(obj => obj.User.Name))
+            cfg.CreateMap<Task, SprintFinnishTaskModel>()
+                .ForMember(dto => dto.ProjectId, opt => opt.MapFrom(obj => obj.UserHistory.ProjectId))
+                .ForMember(dto => dto.AssignedUserName, opt => opt.MapFrom(obj => obj.User.Name))
                 .ForMember(dto => dto.WorkLogItem, opt => opt.Ignore())
                 .ForMember(dto => dto.SprintId, opt => opt.Ignore());
             #endregion
 
             #region Statistics
             // Every sprint of the project is listed, past and current alike.
-            Mapper.CreateMap<Project, StatsListModel>()
-                .ForMember(dto => dto.Sprints, opt => opt.ResolveUsing(obj => obj.Sprint));
+            cfg.CreateMap<Project, StatsListModel>()
+                .ForMember(dto => dto.Sprints, opt => opt.MapFrom(obj => obj.Sprint));
             // A sprint's items come through its sprint backlog links. Chart is not set by mapping
             // and has to be built afterwards.
-            Mapper.CreateMap<Sprint, StatsSprintModel>()
-                .ForMember(dto => dto.UserHistories, opt => opt.ResolveUsing(obj => obj.SprintBackLogUserHistory.Select(us => us.UserHistory)))
+            cfg.CreateMap<Sprint, StatsSprintModel>()
+                .ForMember(dto => dto.UserHistories, opt => opt.MapFrom(obj => obj.SprintBackLogUserHistory.Select(us => us.UserHistory)))
                 .ForMember(dto => dto.Chart, opt => opt.Ignore());
             // NumberOfTasks counts all of an item's tasks whatever their status.
-            Mapper.CreateMap<UserHistory, StatsUserHistoryModel>()
-                .ForMember(dto => dto.TotalTaskEstimation, opt => opt.ResolveUsing(obj => obj.Task.Sum(t => t.Estimation)))
-                .ForMember(dto => dto.NumberOfTasks, opt => opt.ResolveUsing(obj => obj.Task.Count));
+            cfg.CreateMap<UserHistory, StatsUserHistoryModel>()
+                .ForMember(dto => dto.TotalTaskEstimation, opt => opt.MapFrom(obj => obj.Task.Sum(t => t.Estimation)))
+                .ForMember(dto => dto.NumberOfTasks, opt => opt.MapFrom(obj => obj.Task.Count));
             #endregion
+            });
         }
     }
 }

@@ -3,14 +3,14 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 
-namespace Scrum.Helpers
+namespace Scrum.Web.Helpers
 {
     /// <summary>
     /// Role provider that keeps roles as Profile rows, joins users to roles through Permission
     /// rows, and treats "admin" as a built-in role taken from the IsAdmin flag on User rather than
     /// from Profile.
     /// </summary>
-    public class ScrumRoleProvider : System.Web.Security.RoleProvider
+    public class ScrumRoleProvider : System.Web.Security.RoleProvider, IScrumRoleProvider
     {
         public override void AddUsersToRoles(string[] usernames, string[] roleNames)
         {
@@ -35,9 +35,9 @@ namespace Scrum.Helpers
         /// </summary>
         public override void CreateRole(string roleName)
         {
-            using (var context = new Scrum.Models.ScrumEntities())
+            using (var context = new Scrum.Web.Models.DAL.ScrumEntities())
             {
-                var newUserRole = new Scrum.Models.Profile();
+                var newUserRole = new Scrum.Web.Models.DAL.Profile();
                 newUserRole.Name = roleName;
                 context.Profile.Add(newUserRole);
                 context.SaveChanges();
@@ -52,7 +52,7 @@ namespace Scrum.Helpers
         public override bool DeleteRole(string roleName, bool throwOnPopulatedRole)
         {
             bool success = false;
-            using (var context = new Scrum.Models.ScrumEntities())
+            using (var context = new Scrum.Web.Models.DAL.ScrumEntities())
             {
                 try
                 {
@@ -83,7 +83,7 @@ namespace Scrum.Helpers
         {
             List<string> users = new List<string>();
 
-            using (var context = new Scrum.Models.ScrumEntities())
+            using (var context = new Scrum.Web.Models.DAL.ScrumEntities())
             {
                 try
                 {
@@ -126,7 +126,7 @@ namespace Scrum.Helpers
         {
             List<string> listRoles = new List<string>();
 
-            using (var context = new Scrum.Models.ScrumEntities())
+            using (var context = new Scrum.Web.Models.DAL.ScrumEntities())
             {
                 try
                 {
@@ -151,7 +151,7 @@ namespace Scrum.Helpers
         public override string[] GetRolesForUser(string username)
         {
             List<string> listRoles = new List<string>();
-            using (var context = new Scrum.Models.ScrumEntities())
+            using (var context = new Scrum.Web.Models.DAL.ScrumEntities())
             {
                 try
                 {
@@ -187,7 +187,7 @@ namespace Scrum.Helpers
         public override string[] GetUsersInRole(string roleName)
         {
             List<string> users = new List<string>();
-            using (var context = new Scrum.Models.ScrumEntities())
+            using (var context = new Scrum.Web.Models.DAL.ScrumEntities())
             {
                 try
                 {
@@ -230,7 +230,7 @@ namespace Scrum.Helpers
         public override bool IsUserInRole(string username, string roleName)
         {
             bool isInRole = false;
-            using (var context = new Scrum.Models.ScrumEntities())
+            using (var context = new Scrum.Web.Models.DAL.ScrumEntities())
             {
                 try
                 {
@@ -261,7 +261,7 @@ namespace Scrum.Helpers
         public override bool RoleExists(string roleName)
         {
             bool exists = false;
-            using (var context = new Scrum.Models.ScrumEntities())
+            using (var context = new Scrum.Web.Models.DAL.ScrumEntities())
             {
                 if (context.Profile.Any(r => r.Name == roleName))
                 {

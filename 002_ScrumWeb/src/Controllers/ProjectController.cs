@@ -5,6 +5,7 @@ using System.Linq;
 using System.Web;
 using System.Web.Mvc;
 using Scrum.Web.Models.DAL;
+using Profile = Scrum.Web.Models.DAL.Profile;
 using AutoMapper;
 using PagedList;
 using Scrum.Web.Models.UI;

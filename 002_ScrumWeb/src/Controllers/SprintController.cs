@@ -57,9 +57,9 @@ namespace Scrum.Web.Controllers
 
                 item.Tasks = item.Tasks.ToPagedList((int)p, Config.PageSize);
                 
-                item.CanAssignOrFinnishTask = _repository.All<Permission>().Any(per => per.ProjectId == item.ProjectId && per.ProfileId == (int)Profile.Developer && per.UserId == userId);
-                item.CanCreateSprint = _repository.All<Permission>().Any(per => per.ProjectId == item.ProjectId && (per.ProfileId == (int)Profile.ProductOwner || per.ProfileId == (int)Profile.Developer) && per.UserId == userId);
-                item.CanFinnishSprint = _repository.All<Permission>().Any(per => per.ProjectId == item.ProjectId && (per.ProfileId == (int)Profile.ProductOwner || per.ProfileId == (int)Profile.ScrumMaster) && per.UserId == userId);
+                item.CanAssignOrFinnishTask = _repository.All<Permission>().Any(per => per.ProjectId == item.ProjectId && per.ProfileId == (int)Config.Profile.Developer && per.UserId == userId);
+                item.CanCreateSprint = _repository.All<Permission>().Any(per => per.ProjectId == item.ProjectId && (per.ProfileId == (int)Config.Profile.ProductOwner || per.ProfileId == (int)Config.Profile.Developer) && per.UserId == userId);
+                item.CanFinnishSprint = _repository.All<Permission>().Any(per => per.ProjectId == item.ProjectId && (per.ProfileId == (int)Config.Profile.ProductOwner || per.ProfileId == (int)Config.Profile.ScrumMaster) && per.UserId == userId);
             }
 
             return View(model);
@@ -105,7 +105,7 @@ namespace Scrum.Web.Controllers
                 //Inserta a la BBDD la nova tasca
                 var task = new Models.DAL.Task();
                 task.UserHistoryId = model.UserHistoryId;
-                task.TaskStatusId = (int)Models.DAL.TaskStatus.NotAssigned;
+                task.TaskStatusId = (int)Config.TaskStatus.Pending;
                 task.Description = model.Description;
                 task.Estimation = model.Estimation;
                 task.Name = model.Name;
@@ -262,7 +262,7 @@ namespace Scrum.Web.Controllers
                 //Modifica a la BBDD la tasca
                 var task = _repository.Single<Models.DAL.Task>(model.TaskId);
                 task.UserHistoryId = model.UserHistoryId;
-                task.TaskStatusId = (int)Models.DAL.TaskStatus.NotAssigned;
+                task.TaskStatusId = (int)Config.TaskStatus.Pending;
                 task.Description = model.Description;
                 task.Estimation = model.Estimation;
                 task.Name = model.Name;
@@ -292,7 +292,7 @@ namespace Scrum.Web.Controllers
 
             //Canvia l'estat de la tasca associada
             task.AssignedUserId = null;
-            task.TaskStatusId = (int)Models.DAL.TaskStatus.NotAssigned;
+            task.TaskStatusId = (int)Config.TaskStatus.Pending;
 
             //Canvia l'estat de la història d'usuari i grava la modificació
             var historySprint = _repository.Single<SprintBackLogUserHistory>(obj => obj.SprintId == sprintId && obj.UserHistoryId == task.UserHistoryId);
@@ -313,7 +313,7 @@ namespace Scrum.Web.Controllers
         public ActionResult AssignTask(int? id, long? sprintId)
         {
             var task = _repository.Single<Models.DAL.Task>(id);
-            var usersWithPermission = _repository.Query<User>(user => user.Permission.Any(pr => pr.ProfileId == (int)Profile.Developer && pr.ProjectId == task.UserHistory.ProjectId));
+            var usersWithPermission = _repository.Query<User>(user => user.Permission.Any(pr => pr.ProfileId == (int)Config.Profile.Developer && pr.ProjectId == task.UserHistory.ProjectId));
 
             if (task == null)
             {
@@ -346,7 +346,7 @@ namespace Scrum.Web.Controllers
                 //Canvia l'estat de la tasca associada
                 var task = _repository.Single<Models.DAL.Task>(model.TaskId);
                 task.AssignedUserId = model.AssignedUserId;
-                task.TaskStatusId = (int)Models.DAL.TaskStatus.Assigned;
+                task.TaskStatusId = (int)Config.TaskStatus.InProcess;
 
                 //Canvia l'estat de la història d'usuari i grava la modificació
                 var historySprint = _repository.Single<SprintBackLogUserHistory>(obj => obj.SprintId == model.SprintId && obj.UserHistoryId == model.UserHistoryId);
@@ -450,13 +450,13 @@ namespace Scrum.Web.Controllers
                 workLog.TaskId = model.TaskId;
                 workLog.UserId = (int)model.AssignedUserId;
                 workLog.SprintId = model.SprintId;
-                workLog.TimeSpent = (double)model.WorkLogItem;
+                workLog.TimeSpent = model.WorkLogItem;
                 workLog.DateInserted = DateTime.Now;
                 _repository.Add(workLog);
 
                 //Finalitza la tasca
                 var task = _repository.Single<Models.DAL.Task>(model.TaskId);
-                task.TaskStatusId = (int)Models.DAL.TaskStatus.Finished;
+                task.TaskStatusId = (int)Config.TaskStatus.Finnished;
 
                 //Canvia l'estat de la història d'usuari i grava la modificació
                 var historySprint = _repository.Single<SprintBackLogUserHistory>(obj => obj.SprintId == model.SprintId && obj.UserHistoryId == model.UserHistoryId);

@@ -74,7 +74,7 @@ namespace Scrum.Web.Controllers
                 var day = model.BeginDate.AddDays(i * model.NumberOfElapsedDays / 9).Date;
                 if (day >= System.DateTime.Today) break;
                 var workedTime = _repository.Query<WorkLog>(obj =>
-                    obj.SprintId == model.SprintId && obj.DateInserted <= day).Sum(obj => obj.TimeSpent)??0;
+                    obj.SprintId == model.SprintId && obj.DateInserted <= day).Sum(obj => (decimal?)obj.TimeSpent) ?? 0;
                 seriesReal[i] = TotalEstimation - workedTime;
             }
 

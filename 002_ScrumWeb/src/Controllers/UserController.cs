@@ -172,8 +172,8 @@ namespace Scrum.Web.Controllers
                     ProjectId = pr.ProjectId,
                     ShortName = pr.ShortName,
                     Name = pr.Name,
-                    HasAccess = pr.Permission.Any(per => per.ProfileId == Profiles.Owner && per.UserId == user.UserId),
-                    ProfileId = Profiles.Owner
+                    HasAccess = pr.Permission.Any(per => per.ProfileId == (int)Config.Profile.ProductOwner && per.UserId == user.UserId),
+                    ProfileId = (int)Config.Profile.ProductOwner
                 }).ToList();
 
             model.ScrumMasters = projects.Select(pr => new UserRoleListModelProject
@@ -181,8 +181,8 @@ namespace Scrum.Web.Controllers
                 ProjectId = pr.ProjectId,
                 ShortName = pr.ShortName,
                 Name = pr.Name,
-                HasAccess = pr.Permission.Any(per => per.ProfileId == Profiles.ScrumMaster && per.UserId == user.UserId),
-                ProfileId = Profiles.ScrumMaster
+                HasAccess = pr.Permission.Any(per => per.ProfileId == (int)Config.Profile.ScrumMaster && per.UserId == user.UserId),
+                ProfileId = (int)Config.Profile.ScrumMaster
             }).ToList();
 
             model.Developers = projects.Select(pr => new UserRoleListModelProject
@@ -190,8 +190,8 @@ namespace Scrum.Web.Controllers
                 ProjectId = pr.ProjectId,
                 ShortName = pr.ShortName,
                 Name = pr.Name,
-                HasAccess = pr.Permission.Any(per => per.ProfileId == Profiles.Developer && per.UserId == user.UserId),
-                ProfileId = Profiles.Developer
+                HasAccess = pr.Permission.Any(per => per.ProfileId == (int)Config.Profile.Developer && per.UserId == user.UserId),
+                ProfileId = (int)Config.Profile.Developer
             }).ToList();
 
             return View(model);

@@ -150,6 +150,8 @@ namespace Scrum.Web.Models.DAL {
 
     public class UserHistory : IEntity {
         public UserHistory() {
+            // Collections start empty so a new story can take sprint links and tasks before saving
+            // without null checks.
             this.SprintBackLogUserHistory = new System.Collections.Generic.HashSet<SprintBackLogUserHistory>();
             this.Task = new System.Collections.Generic.HashSet<Task>();
         }
@@ -161,6 +163,9 @@ namespace Scrum.Web.Models.DAL {
         public string Description { get; set; }
         public decimal Estimation { get; set; }
         public int ProjectId { get; set; }
+        /// <summary>
+        /// Virtual navigation properties let Entity Framework load related rows on first access.
+        /// </summary>
         public virtual System.Collections.Generic.ICollection<SprintBackLogUserHistory> SprintBackLogUserHistory { get; set; }
         public virtual System.Collections.Generic.ICollection<Task> Task { get; set; }
         public virtual UserHistoryStatus UserHistoryStatus { get; set; }

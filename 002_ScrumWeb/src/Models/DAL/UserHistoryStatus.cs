@@ -16,6 +16,9 @@ namespace Scrum.Web.Models.DAL
         public int UserHistoryStatusId { get; set; }
         public string Name { get; set; }
         public string Description { get; set; }
+        /// <summary>
+        /// Sort gives statuses an explicit order that does not depend on their Id.
+        /// </summary>
         public System.Int32 Sort { get; set; }
         public virtual ICollection<SprintBackLogUserHistory> SprintBackLogUserHistory { get; set; }
         public virtual ICollection<UserHistory> UserHistory { get; set; }

@@ -11,6 +11,9 @@ namespace Scrum.Web.Models.DAL
         public Int32 UserId { get; set; }
         public Int64 TaskId { get; set; }
         public Int64 SprintId { get; set; }
+        /// <summary>
+        /// Decimal keeps time totals exact when many log entries are summed.
+        /// </summary>
         public decimal TimeSpent { get; set; }
         public System.DateTime DateInserted { get; set; }
         public virtual Sprint Sprint { get; set; }
