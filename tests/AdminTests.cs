@@ -12,11 +12,6 @@ namespace Scrum.Web.Tests
     /// <summary>Administrators' jobs: projects and their roles, users and theirs.</summary>
     public class AdminTests : SiteTest
     {
-        private static T Model<T>(ActionResult result)
-        {
-            return (T)Assert.IsAssignableFrom<ViewResultBase>(result).Model;
-        }
-
         [Fact]
         public void ProjectListIsPaged()
         {

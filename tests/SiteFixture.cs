@@ -91,6 +91,12 @@ namespace Scrum.Web.Tests
             return controller;
         }
 
+        /// <summary>The model of the view an action gives.</summary>
+        protected static T Model<T>(ActionResult result)
+        {
+            return (T)Assert.IsAssignableFrom<ViewResultBase>(result).Model;
+        }
+
         /// <summary>Validates the model as MVC's model binding does before the action runs.</summary>
         protected static void Validate(Controller controller, object model)
         {

@@ -14,11 +14,6 @@ namespace Scrum.Web.Tests
     /// <summary>The team's jobs: backlog, sprints, tasks and statistics, on the chosen projects.</summary>
     public class WorkTests : SiteTest
     {
-        private static T Model<T>(ActionResult result)
-        {
-            return (T)Assert.IsAssignableFrom<ViewResultBase>(result).Model;
-        }
-
         private static void Choose(params Project[] projects)
         {
             Controller<ProjectSelectorController>().Selected(new ProjectSelectorModel { SelectedProjects = projects.Select(p => p.ProjectId).ToList() });
