@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web.Mvc;
@@ -64,12 +65,16 @@ namespace Scrum.Web.Tests
         [Fact]
         public void DeleteProjectAfterConfirmation()
         {
-            var project = AddProject("P1");
+            var project = AddProject("P1", Role(Admin, Config.Profile.Developer));
+            var story = AddStory(project, "història", 1, 1, 3);
+            Db.Add(new WorkLog { TaskId = story.Task.Single().TaskId, SprintId = AddSprint(project, story).SprintId, UserId = Admin.UserId, TimeSpent = 1, DateInserted = DateTime.Now });
 
             Assert.Equal("P1", Model<ProjectDetailModel>(Controller<ProjectController>().Delete(project.ProjectId)).ShortName);
             Controller<ProjectController>().DeleteConfirmed(project.ProjectId);
 
             Assert.Null(Fresh(r => r.Single<Project>(project.ProjectId)));
+            Assert.False(Fresh(r => r.All<Permission>().Any() || r.All<UserHistory>().Any() || r.All<Task>().Any() || r.All<Sprint>().Any()
+                || r.All<SprintBackLogUserHistory>().Any() || r.All<WorkLog>().Any()));
         }
 
         [Fact]

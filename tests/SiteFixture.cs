@@ -159,5 +159,14 @@ namespace Scrum.Web.Tests
             }
             return story;
         }
+
+        /// <summary>A sprint around today with the story in it, at the story's status.</summary>
+        protected Sprint AddSprint(Project project, UserHistory story, int daysBefore = 1, int daysAfter = 5)
+        {
+            var sprint = new Sprint { ProjectId = project.ProjectId, BeginDate = DateTime.Today.AddDays(-daysBefore), FinnishDate = DateTime.Today.AddDays(daysAfter) };
+            Db.Add(sprint);
+            Db.Add(new SprintBackLogUserHistory { SprintId = sprint.SprintId, UserHistoryId = story.UserHistoryId, UserHistoryStatusId = 1, ModifiedDate = DateTime.Now });
+            return sprint;
+        }
     }
 }

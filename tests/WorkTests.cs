@@ -19,15 +19,6 @@ namespace Scrum.Web.Tests
             Controller<ProjectSelectorController>().Selected(new ProjectSelectorModel { SelectedProjects = projects.Select(p => p.ProjectId).ToList() });
         }
 
-        /// <summary>A sprint around today with the story in it, at the story's status.</summary>
-        private Sprint AddSprint(Project project, UserHistory story, int daysBefore = 1, int daysAfter = 5)
-        {
-            var sprint = new Sprint { ProjectId = project.ProjectId, BeginDate = DateTime.Today.AddDays(-daysBefore), FinnishDate = DateTime.Today.AddDays(daysAfter) };
-            Db.Add(sprint);
-            Db.Add(new SprintBackLogUserHistory { SprintId = sprint.SprintId, UserHistoryId = story.UserHistoryId, UserHistoryStatusId = 1, ModifiedDate = DateTime.Now });
-            return sprint;
-        }
-
         private int SprintStatus(Sprint sprint, UserHistory story)
         {
             return Fresh(r => r.Single<SprintBackLogUserHistory>(s => s.SprintId == sprint.SprintId && s.UserHistoryId == story.UserHistoryId).UserHistoryStatusId);
@@ -186,11 +177,15 @@ namespace Scrum.Web.Tests
         [Fact]
         public void DeleteTask()
         {
-            var task = AddStory(AddProject("P1"), "història", 1, 1, 3).Task.Single();
+            var project = AddProject("P1");
+            var story = AddStory(project, "història", 1, 1, 3);
+            var task = story.Task.Single();
+            Db.Add(new WorkLog { TaskId = task.TaskId, SprintId = AddSprint(project, story).SprintId, UserId = Admin.UserId, TimeSpent = 1, DateInserted = DateTime.Now });
 
             Controller<SprintController>().DeleteTask((int)task.TaskId);
 
             Assert.Null(Fresh(r => r.Single<Task>(task.TaskId)));
+            Assert.False(Fresh(r => r.All<WorkLog>().Any()));
         }
 
         [Fact]

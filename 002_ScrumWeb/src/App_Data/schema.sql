@@ -37,14 +37,14 @@ CREATE TABLE [UserHistoryStatus] (
 
 CREATE TABLE [Permission] (
     [PermissionId] INTEGER PRIMARY KEY AUTOINCREMENT NOT NULL,
-    [ProjectId]    int NOT NULL REFERENCES [Project]([ProjectId]),
+    [ProjectId]    int NOT NULL REFERENCES [Project]([ProjectId]) ON DELETE CASCADE,
     [UserId]       int NOT NULL REFERENCES [User]([UserId]),
     [ProfileId]    int NOT NULL REFERENCES [Profile]([ProfileId])
 );
 
 CREATE TABLE [Sprint] (
     [SprintId]    INTEGER PRIMARY KEY AUTOINCREMENT NOT NULL,
-    [ProjectId]   int NOT NULL REFERENCES [Project]([ProjectId]),
+    [ProjectId]   int NOT NULL REFERENCES [Project]([ProjectId]) ON DELETE CASCADE,
     [BeginDate]   datetime NOT NULL,
     [FinnishDate] datetime NOT NULL
 );
@@ -56,20 +56,20 @@ CREATE TABLE [UserHistory] (
     [Name]                nvarchar(200) NOT NULL,
     [Description]         nvarchar(2000) NULL,
     [Estimation]          decimal(18,2) NOT NULL,
-    [ProjectId]           int NOT NULL REFERENCES [Project]([ProjectId])
+    [ProjectId]           int NOT NULL REFERENCES [Project]([ProjectId]) ON DELETE CASCADE
 );
 
 CREATE TABLE [SprintBackLogUserHistory] (
     [SprintBackLogUserHistoryId] INTEGER PRIMARY KEY AUTOINCREMENT NOT NULL,
-    [SprintId]                   integer NOT NULL REFERENCES [Sprint]([SprintId]),
-    [UserHistoryId]              integer NOT NULL REFERENCES [UserHistory]([UserHistoryId]),
+    [SprintId]                   integer NOT NULL REFERENCES [Sprint]([SprintId]) ON DELETE CASCADE,
+    [UserHistoryId]              integer NOT NULL REFERENCES [UserHistory]([UserHistoryId]) ON DELETE CASCADE,
     [UserHistoryStatusId]        int NOT NULL REFERENCES [UserHistoryStatus]([UserHistoryStatusId]),
     [ModifiedDate]               datetime NOT NULL
 );
 
 CREATE TABLE [Task] (
     [TaskId]         INTEGER PRIMARY KEY AUTOINCREMENT NOT NULL,
-    [UserHistoryId]  integer NOT NULL REFERENCES [UserHistory]([UserHistoryId]),
+    [UserHistoryId]  integer NOT NULL REFERENCES [UserHistory]([UserHistoryId]) ON DELETE CASCADE,
     [TaskStatusId]   int NOT NULL REFERENCES [TaskStatus]([TaskStatusId]),
     [AssignedUserId] int NULL REFERENCES [User]([UserId]),
     [Name]           nvarchar(200) NOT NULL,
@@ -80,8 +80,8 @@ CREATE TABLE [Task] (
 CREATE TABLE [WorkLog] (
     [WorkLogId]    INTEGER PRIMARY KEY AUTOINCREMENT NOT NULL,
     [UserId]       int NOT NULL REFERENCES [User]([UserId]),
-    [TaskId]       integer NOT NULL REFERENCES [Task]([TaskId]),
-    [SprintId]     integer NOT NULL REFERENCES [Sprint]([SprintId]),
+    [TaskId]       integer NOT NULL REFERENCES [Task]([TaskId]) ON DELETE CASCADE,
+    [SprintId]     integer NOT NULL REFERENCES [Sprint]([SprintId]) ON DELETE CASCADE,
     [TimeSpent]    decimal(18,2) NOT NULL,
     [DateInserted] datetime NOT NULL
 );
