@@ -19,6 +19,8 @@ error_log logs/error.log;
 events { worker_connections 64; }
 http {
     access_log logs/access.log;
+    client_body_buffer_size 1m;
+    fastcgi_max_temp_file_size 0;
     client_body_temp_path logs/body;
     fastcgi_temp_path logs/fastcgi;
     proxy_temp_path logs/proxy;
