@@ -40,13 +40,14 @@ namespace Scrum.Web.Tests
             var mismatch = Controller<AccountController>();
             Validate(mismatch, model);
             Assert.IsType<ViewResult>(mismatch.PersonalData(model));
-            Assert.Equal("admin123", Fresh(r => r.Single<User>(model.UserId).Password));
+            Assert.True(new ScrumMembershipProvider().ValidateUser("admin", "admin123"));
 
             model.ConfirmPassword = "secret1";
             Assert.IsType<RedirectToRouteResult>(Controller<AccountController>().PersonalData(model));
             var saved = Fresh(r => r.Single<User>(model.UserId));
             Assert.Equal("nou@correu", saved.Email);
-            Assert.Equal("secret1", saved.Password);
+            Assert.NotEqual("secret1", saved.Password);
+            Assert.True(new ScrumMembershipProvider().ValidateUser("admin", "secret1"));
         }
 
         [Fact]

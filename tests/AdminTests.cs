@@ -4,6 +4,7 @@ using System.Linq;
 using System.Web.Mvc;
 using PagedList;
 using Scrum.Web.Controllers;
+using Scrum.Web.Helpers;
 using Scrum.Web.Models.DAL;
 using Scrum.Web.Models.UI;
 using Xunit;
@@ -126,7 +127,8 @@ namespace Scrum.Web.Tests
 
             mismatch.ConfirmPassword = "123456";
             Controller<UserController>().Create(mismatch);
-            Assert.Equal("123456", Fresh(r => r.Single<User>(u => u.Name == "anna").Password));
+            Assert.NotEqual("123456", Fresh(r => r.Single<User>(u => u.Name == "anna").Password));
+            Assert.True(new ScrumMembershipProvider().ValidateUser("anna", "123456"));
         }
 
         [Fact]
@@ -154,7 +156,8 @@ namespace Scrum.Web.Tests
 
             Controller<UserController>().NewPassword(model);
 
-            Assert.Equal("nova123", Fresh(r => r.Single<User>(anna.UserId).Password));
+            Assert.NotEqual("nova123", Fresh(r => r.Single<User>(anna.UserId).Password));
+            Assert.True(new ScrumMembershipProvider().ValidateUser("anna", "nova123"));
         }
 
         [Fact]

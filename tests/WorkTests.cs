@@ -57,6 +57,11 @@ namespace Scrum.Web.Tests
             Assert.Contains("El camp Nom és obligatori.", Errors(refused));
 
             model.Name = model.Description = "Alta d'usuaris";
+            model.ProjectId = AddProject("P2", Role(Admin, Config.Profile.Developer)).ProjectId;
+            Assert.Equal(403, Assert.IsType<HttpStatusCodeResult>(Controller<ProductBackLogController>().Create(model)).StatusCode);
+            Assert.Equal(0, Fresh(r => r.All<UserHistory>().Count()));
+
+            model.ProjectId = project.ProjectId;
             Controller<ProductBackLogController>().Create(model);
             Assert.Equal(8, Fresh(r => r.Single<UserHistory>(uh => uh.Name == "Alta d'usuaris").Estimation));
         }
@@ -64,7 +69,7 @@ namespace Scrum.Web.Tests
         [Fact]
         public void EditStory()
         {
-            var story = AddStory(AddProject("P1"), "vella", 1);
+            var story = AddStory(AddProject("P1", Role(Admin, Config.Profile.ProductOwner)), "vella", 1);
             var model = Model<ProductBackLogEditModel>(Controller<ProductBackLogController>().Edit(story.UserHistoryId));
             Assert.Equal("Projecte P1", model.ProjectName);
             model.Name = "nova";
@@ -73,16 +78,27 @@ namespace Scrum.Web.Tests
             Controller<ProductBackLogController>().Edit(model);
 
             Assert.Equal(7, Fresh(r => r.Single<UserHistory>(story.UserHistoryId).Priority));
+
+            // A story of a project where I am not product owner is neither shown nor changed
+            var other = AddStory(AddProject("P2", Role(Admin, Config.Profile.Developer)), "aliena", 1);
+            Assert.Equal(403, Assert.IsType<HttpStatusCodeResult>(Controller<ProductBackLogController>().Edit(other.UserHistoryId)).StatusCode);
+            model.UserHistoryId = other.UserHistoryId;
+            Assert.Equal(403, Assert.IsType<HttpStatusCodeResult>(Controller<ProductBackLogController>().Edit(model)).StatusCode);
+            Assert.Equal("aliena", Fresh(r => r.Single<UserHistory>(other.UserHistoryId).Name));
         }
 
         [Fact]
         public void DeleteStory()
         {
-            var story = AddStory(AddProject("P1"), "sobrera", 1);
+            var story = AddStory(AddProject("P1", Role(Admin, Config.Profile.ProductOwner)), "sobrera", 1);
+            var other = AddStory(AddProject("P2", Role(Admin, Config.Profile.Developer)), "aliena", 1);
 
             Controller<ProductBackLogController>().Delete(story.UserHistoryId);
+            var refused = Controller<ProductBackLogController>().Delete(other.UserHistoryId);
 
             Assert.Null(Fresh(r => r.Single<UserHistory>(story.UserHistoryId)));
+            Assert.Equal(403, Assert.IsType<HttpStatusCodeResult>(refused).StatusCode);
+            Assert.NotNull(Fresh(r => r.Single<UserHistory>(other.UserHistoryId)));
         }
 
         [Fact]
@@ -127,12 +143,17 @@ namespace Scrum.Web.Tests
         [Fact]
         public void FinnishSprintEndsItYesterday()
         {
-            var project = AddProject("P1");
+            var project = AddProject("P1", Role(Admin, Config.Profile.ScrumMaster));
             var sprint = AddSprint(project, AddStory(project, "història", 1));
+            var developed = AddProject("P2", Role(Admin, Config.Profile.Developer));
+            var other = AddSprint(developed, AddStory(developed, "història", 1));
 
             Controller<SprintController>().FinnishSprint((int)sprint.SprintId);
+            var refused = Controller<SprintController>().FinnishSprint((int)other.SprintId);
 
             Assert.Equal(DateTime.Today.AddDays(-1), Fresh(r => r.Single<Sprint>(sprint.SprintId).FinnishDate));
+            Assert.Equal(403, Assert.IsType<HttpStatusCodeResult>(refused).StatusCode);
+            Assert.Equal(DateTime.Today.AddDays(5), Fresh(r => r.Single<Sprint>(other.SprintId).FinnishDate));
         }
 
         [Fact]
@@ -166,26 +187,35 @@ namespace Scrum.Web.Tests
         public void EditTask()
         {
             var task = AddStory(AddProject("P1"), "història", 1, 1, 3).Task.Single();
+            task.AssignedUserId = Admin.UserId;
+            task.TaskStatusId = (int)Config.TaskStatus.InProcess;
+            Db.SaveChanges();
             var model = Model<SprintTaskModel>(Controller<SprintController>().EditTask((int)task.TaskId));
             model.Estimation = 6;
 
             Controller<SprintController>().EditTask(model);
 
-            Assert.Equal(6, Fresh(r => r.Single<Task>(task.TaskId).Estimation));
+            var saved = Fresh(r => r.Single<Task>(task.TaskId));
+            Assert.Equal(6, saved.Estimation);
+            Assert.Equal((int)Config.TaskStatus.InProcess, saved.TaskStatusId);
         }
 
         [Fact]
         public void DeleteTask()
         {
-            var project = AddProject("P1");
+            var project = AddProject("P1", Role(Admin, Config.Profile.Developer));
             var story = AddStory(project, "història", 1, 1, 3);
             var task = story.Task.Single();
             Db.Add(new WorkLog { TaskId = task.TaskId, SprintId = AddSprint(project, story).SprintId, UserId = Admin.UserId, TimeSpent = 1, DateInserted = DateTime.Now });
+            var other = AddStory(AddProject("P2"), "aliena", 1, 1, 2).Task.Single();
 
             Controller<SprintController>().DeleteTask((int)task.TaskId);
+            var refused = Controller<SprintController>().DeleteTask((int)other.TaskId);
 
             Assert.Null(Fresh(r => r.Single<Task>(task.TaskId)));
             Assert.False(Fresh(r => r.All<WorkLog>().Any()));
+            Assert.Equal(403, Assert.IsType<HttpStatusCodeResult>(refused).StatusCode);
+            Assert.NotNull(Fresh(r => r.Single<Task>(other.TaskId)));
         }
 
         [Fact]

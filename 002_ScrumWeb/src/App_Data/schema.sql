@@ -114,4 +114,5 @@ INSERT INTO [UserHistoryStatus] ([UserHistoryStatusId], [Name], [Description], [
 INSERT INTO [UserHistoryStatus] ([UserHistoryStatusId], [Name], [Description], [Sort]) VALUES (2, 'InProcess', 'En curs', 2);
 INSERT INTO [UserHistoryStatus] ([UserHistoryStatusId], [Name], [Description], [Sort]) VALUES (3, 'Finnished', 'Finalitzada', 3);
 
-INSERT INTO [User] ([UserId], [Name], [Email], [Password], [IsAdmin]) VALUES (1, 'admin', 'admin@localhost', 'admin123', 1);
+-- admin / admin123: the password is stored as its hash (System.Web.Helpers.Crypto.HashPassword)
+INSERT INTO [User] ([UserId], [Name], [Email], [Password], [IsAdmin]) VALUES (1, 'admin', 'admin@localhost', 'ANXctbFgtU5Ln1f5Zny1/0J+msnz+0k1X2A/DUUhCtll9pfY4Sg4CzsJepBZWoRu5w==', 1);

@@ -1,3 +1,4 @@
+using System.Web.Helpers;
 using System.Web.Mvc;
 using System.Web.Security;
 using AutoMapper;
@@ -85,7 +86,7 @@ namespace Scrum.Web.Controllers
                 user.Email = model.Email;
                 if (!string.IsNullOrEmpty(model.NewPassword))
                 {
-                    user.Password = model.NewPassword;
+                    user.Password = Crypto.HashPassword(model.NewPassword);
                 }
                 _repository.SaveChanges();
                 return RedirectToAction("Index", "Sprint");

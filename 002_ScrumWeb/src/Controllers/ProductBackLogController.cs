@@ -4,6 +4,7 @@ using Scrum.Web.Helpers;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using System.Web;
 using System.Web.Mvc;
 using Scrum.Web.Models.DAL;
@@ -61,6 +62,11 @@ namespace Scrum.Web.Controllers
                 return HttpNotFound();
             }
 
+            if (!IsProductOwner(project.ProjectId))
+            {
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
+            }
+
             //Map the Tuple to the Model
             var model = Mapper.Map<ProductBackLogCreateModel>(Tuple.Create<Project, IQueryable<UserHistoryStatus>>(project, userHistoriesStatus));
 
@@ -73,6 +79,11 @@ namespace Scrum.Web.Controllers
         {
             if (ModelState.IsValid)
             {
+                if (!IsProductOwner((int)model.ProjectId))
+                {
+                    return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
+                }
+
                 var userHistory = new UserHistory();
 
                 //Map Model to Entity Framework DbContext entity
@@ -97,6 +108,17 @@ namespace Scrum.Web.Controllers
         public ActionResult Edit(long id = 0)
         {
             UserHistory userHistory = _repository.Single<UserHistory>(id);
+
+            if (userHistory == null)
+            {
+                return HttpNotFound();
+            }
+
+            if (!IsProductOwner(userHistory.ProjectId))
+            {
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
+            }
+
             var model = Mapper.Map<ProductBackLogEditModel>(userHistory);
 
             return View(model);
@@ -111,6 +133,16 @@ namespace Scrum.Web.Controllers
                 //Get the User History to change
                 UserHistory userHistory = _repository.Single<UserHistory>(model.UserHistoryId);
                 
+                if (userHistory == null)
+                {
+                    return HttpNotFound();
+                }
+
+                if (!IsProductOwner(userHistory.ProjectId))
+                {
+                    return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
+                }
+
                 //Map the changes
                 userHistory.Name = model.Name;
                 userHistory.Description = model.Description;
@@ -124,14 +156,34 @@ namespace Scrum.Web.Controllers
         }
 
 
-        // GET: /ProductBackLog/Delete/5
+        // POST: /ProductBackLog/Delete/5
+        [HttpPost, ValidateAntiForgeryToken]
         public ActionResult Delete(long id = 0)
         {
+            UserHistory userHistory = _repository.Single<UserHistory>(id);
+
+            if (userHistory == null)
+            {
+                return HttpNotFound();
+            }
+
+            if (!IsProductOwner(userHistory.ProjectId))
+            {
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
+            }
+
             _repository.Delete<UserHistory>(id);
 
             _repository.SaveChanges();
 
             return RedirectToAction("Index");
+        }
+
+        // True if the user is Product Owner of the project
+        private bool IsProductOwner(int projectId)
+        {
+            var userId = (int)_membershipService.GetUser().ProviderUserKey;
+            return _repository.All<Permission>().Any(per => per.ProjectId == projectId && per.ProfileId == (int)Config.Profile.ProductOwner && per.UserId == userId);
         }
 
         protected override void Dispose(bool disposing)

@@ -157,6 +157,7 @@ namespace Scrum.Web.Controllers
 
         }
 
+        [HttpPost, ValidateAntiForgeryToken]
         public ActionResult DeleteRole(int projectId = 0, int userId = 0, int profileId = 0)
         {
             _repository.Delete<Permission>(per => per.ProjectId == projectId && per.UserId == userId && per.ProfileId == profileId);

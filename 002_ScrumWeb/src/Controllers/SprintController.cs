@@ -6,6 +6,7 @@ using Scrum.Web.Models.UI;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using System.Web;
 using System.Web.Mvc;
 
@@ -213,6 +214,7 @@ namespace Scrum.Web.Controllers
         /// </summary>
         /// <param name="sprintId">Id del sprint</param>
         /// <returns>Redirecció a la pàgina del llistat de sprints</returns>
+        [HttpPost, ValidateAntiForgeryToken]
         public ActionResult FinnishSprint(int? sprintId)
         {
             //Comprova que l'objecte a modificar no sigui null
@@ -221,6 +223,13 @@ namespace Scrum.Web.Controllers
             if (sprint == null)
             {
                 return HttpNotFound();
+            }
+
+            //Només el Product Owner o l'Scrum Master del projecte poden finalitzar el sprint
+            var userId = (int)_membershipService.GetUser().ProviderUserKey;
+            if (!_repository.All<Permission>().Any(per => per.ProjectId == sprint.ProjectId && (per.ProfileId == (int)Config.Profile.ProductOwner || per.ProfileId == (int)Config.Profile.ScrumMaster) && per.UserId == userId))
+            {
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
 
             //Grava a la BBDD el canvi a finalitzar el sprint
@@ -262,7 +271,6 @@ namespace Scrum.Web.Controllers
                 //Modifica a la BBDD la tasca
                 var task = _repository.Single<Models.DAL.Task>(model.TaskId);
                 task.UserHistoryId = model.UserHistoryId;
-                task.TaskStatusId = (int)Config.TaskStatus.Pending;
                 task.Description = model.Description;
                 task.Estimation = model.Estimation;
                 task.Name = model.Name;
@@ -478,11 +486,25 @@ namespace Scrum.Web.Controllers
         /// </summary>
         /// <param name="id">Id de la tasca</param>
         /// <returns>Retorna a la pàgina de manteniment de tasques de la història d'usuari</returns>
+        [HttpPost, ValidateAntiForgeryToken]
         public ActionResult DeleteTask(int? id)
         {
             var userHistory = _repository.Single<Models.DAL.Task>(id);
+
+            if (userHistory == null)
+            {
+                return HttpNotFound();
+            }
+
             var userHistoryId = userHistory.UserHistoryId;
             var projectId = userHistory.UserHistory.ProjectId;
+
+            //Només un membre del projecte pot esborrar les seves tasques
+            var userId = (int)_membershipService.GetUser().ProviderUserKey;
+            if (!_repository.All<Permission>().Any(per => per.ProjectId == projectId && per.UserId == userId))
+            {
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
+            }
        
             _repository.Delete<Models.DAL.Task>(id);
             _repository.SaveChanges();

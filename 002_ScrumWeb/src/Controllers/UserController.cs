@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web;
+using System.Web.Helpers;
 using System.Web.Mvc;
 using AutoMapper;
 using Scrum.Web.Models.DAL;
@@ -74,7 +75,7 @@ namespace Scrum.Web.Controllers
                 var user = new User
                 {
                     Name = model.Name,
-                    Password = model.Password,
+                    Password = Crypto.HashPassword(model.Password),
                     Email = model.Email,
                     IsAdmin = model.IsAdmin ? (byte)1 : (byte)0
                 };
@@ -113,6 +114,10 @@ namespace Scrum.Web.Controllers
             if (ModelState.IsValid)
             {
                 User user = _repository.Single<User>(model.UserId);
+                if (user == null)
+                {
+                    return HttpNotFound();
+                }
                 user.Name = model.Name;
                 user.Email = model.Email;
                 user.IsAdmin = model.IsAdmin ? (byte)1 : (byte)0;
@@ -147,7 +152,11 @@ namespace Scrum.Web.Controllers
             if (ModelState.IsValid)
             {
                 User user = _repository.Single<User>(model.UserId);
-                user.Password = model.Password;
+                if (user == null)
+                {
+                    return HttpNotFound();
+                }
+                user.Password = Crypto.HashPassword(model.Password);
                 _repository.SaveChanges();
                 return RedirectToAction("Index");
             }

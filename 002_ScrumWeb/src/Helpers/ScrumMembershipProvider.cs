@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web;
+using System.Web.Helpers;
 using System.Web.Security;
 
 namespace Scrum.Web.Helpers
@@ -13,13 +14,14 @@ namespace Scrum.Web.Helpers
     public class ScrumMembershipProvider : MembershipProvider, IScrumMembershipProvider
     {
         /// <summary>
-        /// Cert si el nom i la contrasenya coincideixen amb els d'un usuari
+        /// Cert si el nom i la contrasenya coincideixen amb els d'un usuari (la contrasenya es guarda com a hash)
         /// </summary>
         public override bool ValidateUser(string username, string password)
         {
             using (var context = new Scrum.Web.Models.DAL.ScrumEntities())
             {
-                return context.User.Any(us => us.Name == username && us.Password == password);
+                var user = context.User.Where(us => us.Name == username).FirstOrDefault();
+                return user != null && Crypto.VerifyHashedPassword(user.Password, password);
             }
         }
 

@@ -158,9 +158,9 @@ namespace System.Web.Mvc.Html
                         // TypeCode.Object and falls to the default branch.
                         var e = Expression.Lambda<Func<TModel, Boolean>>(expression.Body, expression.Parameters);
                         // A disabled checkbox is not posted with the form, unlike the readonly
-                        // text inputs below, so the bound value arrives as false unless it is
-                        // posted some other way.
-                        return helper.CheckBoxFor(e, new { @disabled = "disabled" });
+                        // text inputs below, so a hidden input ahead of it posts the value; the
+                        // model binder takes that first value over the checkbox's hidden false.
+                        return MvcHtmlString.Create(helper.HiddenFor(e).ToString() + helper.CheckBoxFor(e, new { @disabled = "disabled" }).ToString());
                     case TypeCode.DateTime:
                         // The format string is passed to TextBoxFor so a read-only date shows as
                         // the model formats it, since the editor template is skipped here.
