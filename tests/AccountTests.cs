@@ -68,7 +68,10 @@ namespace Scrum.Web.Tests
 
             Assert.True(roles.IsUserInRole("anna", "ProductOwner"));
             Assert.False(roles.IsUserInRole("anna", "Developer"));
-            Assert.Equal(new[] { "anna", "admin" }, roles.GetUsersInRole("ProductOwner"));
+            Assert.True(roles.IsUserInRole("admin", "admin"));
+            Assert.False(roles.IsUserInRole("anna", "admin"));
+            Assert.Equal(new[] { "anna" }, roles.GetUsersInRole("ProductOwner"));
+            Assert.Equal(new[] { "admin" }, roles.GetUsersInRole("admin"));
             Assert.Equal(new[] { "biel" }, roles.FindUsersInRole("Developer", "biel"));
             Assert.Equal(new[] { "admin" }, roles.FindUsersInRole("admin", "x"));
             Assert.Equal(new[] { "ProductOwner", "ScrumMaster", "Developer", "admin" }, roles.GetAllRoles());

@@ -114,7 +114,7 @@ namespace Scrum.Web.Helpers
                 }
                 catch
                 {
-                    
+                    throw;
                 }
             }
 
@@ -141,7 +141,7 @@ namespace Scrum.Web.Helpers
                 }
                 catch
                 {
-
+                    throw;
                 }
             }
 
@@ -176,7 +176,7 @@ namespace Scrum.Web.Helpers
                 }
                 catch
                 {
-
+                    throw;
                 }
             }
 
@@ -200,11 +200,10 @@ namespace Scrum.Web.Helpers
                         }
                     }
 
-                    // All administrators are added whatever roleName is, with no de-duplication
-                    // against the permission list. An administrator who also holds the role by
-                    // permission is listed twice.
+                    // The administrators are the members of the built-in "admin" role, taken
+                    // from the IsAdmin flag; the other roles have only their permission rows.
                     var admin = context.User.Where(ua => ua.IsAdmin == 1).Select(ua => ua.Name);
-                    if (admin != null)
+                    if (admin != null && roleName == "admin")
                     {
                         foreach (var name in admin)
                         {
@@ -214,7 +213,7 @@ namespace Scrum.Web.Helpers
                 }
                 catch
                 {
-
+                    throw;
                 }
             }
 
@@ -223,9 +222,8 @@ namespace Scrum.Web.Helpers
         }
 
         /// <summary>
-        /// Only Permission rows are checked, so an IsAdmin user returns false for "admin" unless a
-        /// Profile named "admin" links them. GetRolesForUser would still report "admin" for that
-        /// user.
+        /// Permission rows are checked, and for the built-in "admin" role the IsAdmin flag, as
+        /// GetRolesForUser does.
         /// </summary>
         public override bool IsUserInRole(string username, string roleName)
         {
@@ -235,7 +233,7 @@ namespace Scrum.Web.Helpers
                 try
                 {
                     var isUserAndRole = context.Permission.Where(uir => uir.User.Name == username && uir.Profile.Name == roleName);
-                    if (isUserAndRole.Any())
+                    if (isUserAndRole.Any() || (roleName == "admin" && context.User.Any(us => us.Name == username && us.IsAdmin == 1)))
                     {
                         isInRole = true;
                     }
@@ -255,7 +253,7 @@ namespace Scrum.Web.Helpers
         }
 
         /// <summary>
-        /// Unlike the other lookups, this one has no catch, so database errors reach the caller.
+        /// This one has no catch, so database errors reach the caller.
         /// "admin" exists only if a Profile row carries that name.
         /// </summary>
         public override bool RoleExists(string roleName)
