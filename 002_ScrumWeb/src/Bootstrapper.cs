@@ -81,16 +81,16 @@ namespace Scrum.Web
             cfg.CreateMap<Project, ProjectListModel>();
             cfg.CreateMap<Project, ProjectEditModel>();
             cfg.CreateMap<Project, ProjectDetailModel>();
-            // Profile ids 1, 2 and 3 are split into owners, scrum masters and developers. A
-            // permission with any other profile id appears in none of the lists, and a new profile
-            // needs its own member here.
+            // The ProductOwner, ScrumMaster and Developer profiles are split into owners, scrum
+            // masters and developers. A permission with any other profile id appears in none of the
+            // lists, and a new profile needs its own member here.
             cfg.CreateMap<Project, ProjectRoleListModel>()
                 .ForMember(dto => dto.Owners,
-                    opt => opt.MapFrom(obj => obj.Permission.Where(cond => cond.ProfileId == 1).Select(us => us.User)))
+                    opt => opt.MapFrom(obj => obj.Permission.Where(cond => cond.ProfileId == (int)Config.Profile.ProductOwner).Select(us => us.User)))
                 .ForMember(dto => dto.ScrumMasters,
-                    opt => opt.MapFrom(obj => obj.Permission.Where(cond => cond.ProfileId == 2).Select(us => us.User)))
+                    opt => opt.MapFrom(obj => obj.Permission.Where(cond => cond.ProfileId == (int)Config.Profile.ScrumMaster).Select(us => us.User)))
                 .ForMember(dto => dto.Developers,
-                    opt => opt.MapFrom(obj => obj.Permission.Where(cond => cond.ProfileId == 3).Select(us => us.User)));
+                    opt => opt.MapFrom(obj => obj.Permission.Where(cond => cond.ProfileId == (int)Config.Profile.Developer).Select(us => us.User)));
             cfg.CreateMap<User, ProjectRoleListModelUser>();
             // Callers must build the tuple as (project, profile, candidate users) in that order,
             // since each member reads a fixed ItemN. SelectedUserId is left unset so the form
@@ -137,11 +137,11 @@ namespace Scrum.Web
             #endregion
 
             #region Product backlogs
-            // Backlog items with status id 3 are left out, and the rest are listed by ascending
+            // Finished backlog items are left out, and the rest are listed by ascending
             // priority. The sprint create screen uses the same filter and order, so both lists
             // match.
             cfg.CreateMap<Project, ProductBackLogListModel>()
-                .ForMember(dto => dto.UserHistories, opt => opt.MapFrom(obj => obj.UserHistory.Where(uh => uh.UserHistoryStatusId != 3).OrderBy(uh => uh.Priority)));
+                .ForMember(dto => dto.UserHistories, opt => opt.MapFrom(obj => obj.UserHistory.Where(uh => uh.UserHistoryStatusId != (int)Config.UserHistoryStatus.Finnished).OrderBy(uh => uh.Priority)));
             // An item may be deleted only while it has no tasks. One with even a single task gets
             // CanDelete false.
             cfg.CreateMap<UserHistory, ProductBackLogUserHistoryModel>()
@@ -157,7 +157,7 @@ namespace Scrum.Web
                 .ForMember(dto => dto.UserHistoryStatus, opt => opt.MapFrom(obj => obj.Item2));
             cfg.CreateMap<UserHistory, ProductBackLogEditModel>();
             cfg.CreateMap<UserHistoryStatus, ProductBackLogUserHistoryStatusModel>();
-            #endregion $end: product backlogs
+            #endregion
 
             #region Sprints
             // The current sprint is the one whose begin and finish dates enclose today, for
@@ -180,7 +180,7 @@ namespace Scrum.Web
             cfg.CreateMap<Project, SprintCreateModel>()
                 .ForMember(dto => dto.BeginDate, opt => opt.Ignore())
                 .ForMember(dto => dto.FinnishDate, opt => opt.Ignore())
-                .ForMember(dto => dto.UserHistories, opt => opt.MapFrom(obj => obj.UserHistory.Where(uh => uh.UserHistoryStatusId != 3).OrderBy(uh => uh.Priority)));
+                .ForMember(dto => dto.UserHistories, opt => opt.MapFrom(obj => obj.UserHistory.Where(uh => uh.UserHistoryStatusId != (int)Config.UserHistoryStatus.Finnished).OrderBy(uh => uh.Priority)));
             cfg.CreateMap<UserHistory, SprintUserHistoryModel>()
                 .ForMember(dto => dto.Selected, opt => opt.Ignore())
                 .ForMember(dto => dto.TotalTaskEstimation, opt => opt.MapFrom(obj => obj.Task.Sum(task => task.Estimation)));
