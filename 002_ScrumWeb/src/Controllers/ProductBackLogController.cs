@@ -68,7 +68,7 @@ namespace Scrum.Web.Controllers
             }
 
             //Map the Tuple to the Model
-            var model = Mapper.Map<ProductBackLogCreateModel>(Tuple.Create<Project, IQueryable<UserHistoryStatus>>(project, userHistoriesStatus));
+            var model = Mapper.Map<ProductBackLogCreateModel>(Tuple.Create(project, userHistoriesStatus));
 
             return View(model);
         }
@@ -79,7 +79,7 @@ namespace Scrum.Web.Controllers
         {
             if (ModelState.IsValid)
             {
-                if (!IsProductOwner((int)model.ProjectId))
+                if (!IsProductOwner(model.ProjectId))
                 {
                     return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
                 }
@@ -89,8 +89,8 @@ namespace Scrum.Web.Controllers
                 //Map Model to Entity Framework DbContext entity
                 userHistory.Name = model.Name;
                 userHistory.Description = model.Description;
-                userHistory.ProjectId = (int)model.ProjectId;
-                userHistory.UserHistoryStatusId = (int)model.UserHistoryStatusId;
+                userHistory.ProjectId = model.ProjectId;
+                userHistory.UserHistoryStatusId = model.UserHistoryStatusId;
                 userHistory.Priority = model.Priority;
                 userHistory.Estimation = model.Estimation;
 

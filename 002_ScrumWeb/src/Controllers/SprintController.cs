@@ -56,7 +56,7 @@ namespace Scrum.Web.Controllers
                     p = (int)page;
                 }
 
-                item.Tasks = item.Tasks.ToPagedList((int)p, Config.PageSize);
+                item.Tasks = item.Tasks.ToPagedList(p, Config.PageSize);
                 
                 item.CanAssignOrFinnishTask = _repository.All<Permission>().Any(per => per.ProjectId == item.ProjectId && per.ProfileId == (int)Config.Profile.Developer && per.UserId == userId);
                 item.CanCreateSprint = _repository.All<Permission>().Any(per => per.ProjectId == item.ProjectId && (per.ProfileId == (int)Config.Profile.ProductOwner || per.ProfileId == (int)Config.Profile.Developer) && per.UserId == userId);

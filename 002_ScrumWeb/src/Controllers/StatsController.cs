@@ -72,7 +72,7 @@ namespace Scrum.Web.Controllers
             {
                 //Creació del real
                 var day = model.BeginDate.AddDays(i * model.NumberOfElapsedDays / 9).Date;
-                if (day >= System.DateTime.Today) break;
+                if (day >= DateTime.Today) break;
                 var workedTime = _repository.Query<WorkLog>(obj =>
                     obj.SprintId == model.SprintId && obj.DateInserted <= day).Sum(obj => (decimal?)obj.TimeSpent) ?? 0;
                 seriesReal[i] = TotalEstimation - workedTime;

@@ -118,8 +118,7 @@ namespace Scrum.Web.Helpers
                 }
             }
 
-            string[] array = users.ToArray();
-            return array;
+            return users.ToArray();
         }
 
         public override string[] GetAllRoles()
@@ -180,8 +179,7 @@ namespace Scrum.Web.Helpers
                 }
             }
 
-            var array = listRoles.ToArray();
-            return array;
+            return listRoles.ToArray();
         }
 
         public override string[] GetUsersInRole(string roleName)
@@ -217,8 +215,7 @@ namespace Scrum.Web.Helpers
                 }
             }
 
-            var array = users.ToArray();
-            return array;
+            return users.ToArray();
         }
 
         /// <summary>

@@ -19,7 +19,7 @@ namespace Scrum.Web.Models.DAL
         /// <summary>
         /// Sort gives statuses an explicit order that does not depend on their Id.
         /// </summary>
-        public System.Int32 Sort { get; set; }
+        public int Sort { get; set; }
         public virtual ICollection<SprintBackLogUserHistory> SprintBackLogUserHistory { get; set; }
         public virtual ICollection<UserHistory> UserHistory { get; set; }
     }

@@ -8,9 +8,9 @@ namespace Scrum.Web.Models.DAL
     public class WorkLog : IEntity
     {
         public long WorkLogId { get; set; }
-        public Int32 UserId { get; set; }
-        public Int64 TaskId { get; set; }
-        public Int64 SprintId { get; set; }
+        public int UserId { get; set; }
+        public long TaskId { get; set; }
+        public long SprintId { get; set; }
         /// <summary>
         /// Decimal keeps time totals exact when many log entries are summed.
         /// </summary>
