@@ -33,9 +33,9 @@ namespace Scrum.Web.Controllers
 
         public ActionResult Index(int? page)
         {
-            var viewmodel = _repository.All<Project>();
+            var projects = _repository.All<Project>();
             int pageIndex = page ?? 1;
-            return View(Mapper.Map<IEnumerable<ProjectListModel>>(viewmodel).ToPagedList(pageIndex, Config.PageSize));
+            return View(Mapper.Map<IEnumerable<ProjectListModel>>(projects).ToPagedList(pageIndex, Config.PageSize));
         }
 
         //

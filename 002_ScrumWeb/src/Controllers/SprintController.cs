@@ -49,14 +49,14 @@ namespace Scrum.Web.Controllers
 
             foreach (var item in model)
             {
-                var p = 1;
+                var pageNumber = 1;
                 
                 if (item.ProjectId == projectId && page != null)
                 {
-                    p = (int)page;
+                    pageNumber = (int)page;
                 }
 
-                item.Tasks = item.Tasks.ToPagedList(p, Config.PageSize);
+                item.Tasks = item.Tasks.ToPagedList(pageNumber, Config.PageSize);
                 
                 item.CanAssignOrFinnishTask = _repository.All<Permission>().Any(per => per.ProjectId == item.ProjectId && per.ProfileId == (int)Config.Profile.Developer && per.UserId == userId);
                 item.CanCreateSprint = _repository.All<Permission>().Any(per => per.ProjectId == item.ProjectId && (per.ProfileId == (int)Config.Profile.ProductOwner || per.ProfileId == (int)Config.Profile.Developer) && per.UserId == userId);
@@ -153,18 +153,18 @@ namespace Scrum.Web.Controllers
         {
             if (ModelState.IsValid)
             {
-                bool hasTasks = false;
+                bool missingTasks = false;
 
                 //Comprova que hi hagi tasques creades per les històries que s'assignen al sprint
                 foreach (var item in model.UserHistories)
                 {
                     if (item.Selected && _repository.Query<Models.DAL.Task>(task => task.UserHistoryId == item.UserHistoryId).Count() == 0)
                     {
-                        hasTasks = true;
+                        missingTasks = true;
                     }
                 }
 
-                if (hasTasks)
+                if (missingTasks)
                 {
                     ModelState.AddModelError(string.Empty, "Existeixen històries d'usuari que no tenen tasques assignades.");
                 }
@@ -489,15 +489,15 @@ namespace Scrum.Web.Controllers
         [HttpPost, ValidateAntiForgeryToken]
         public ActionResult DeleteTask(int? id)
         {
-            var userHistory = _repository.Single<Models.DAL.Task>(id);
+            var task = _repository.Single<Models.DAL.Task>(id);
 
-            if (userHistory == null)
+            if (task == null)
             {
                 return HttpNotFound();
             }
 
-            var userHistoryId = userHistory.UserHistoryId;
-            var projectId = userHistory.UserHistory.ProjectId;
+            var userHistoryId = task.UserHistoryId;
+            var projectId = task.UserHistory.ProjectId;
 
             //Només un membre del projecte pot esborrar les seves tasques
             var userId = (int)_membershipService.GetUser().ProviderUserKey;

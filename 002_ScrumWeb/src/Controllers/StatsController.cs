@@ -34,12 +34,12 @@ namespace Scrum.Web.Controllers
             var projects = _repository.Query<Project>(proj => selectedProjects.Contains(proj.ProjectId));
 
             var model = Mapper.Map<IEnumerable<StatsListModel>>(projects);
-            foreach (var obj in model)
+            foreach (var item in model)
             {
                 var pageNumber = 1;
-                if (obj.ProjectId == projectId && projectId != null)
+                if (item.ProjectId == projectId && projectId != null)
                     pageNumber = page ?? 1;
-                obj.Sprints = obj.Sprints.ToPagedList(pageNumber, Config.PageSize);
+                item.Sprints = item.Sprints.ToPagedList(pageNumber, Config.PageSize);
             }
 
             return View(model);
@@ -61,12 +61,12 @@ namespace Scrum.Web.Controllers
             }
             object[] seriesIdeal = new object[10];
             object[] seriesReal = new object[10];
-            var TotalEstimation = model.UserHistories.Sum(obj => obj.TotalTaskEstimation);
+            var totalEstimation = model.UserHistories.Sum(obj => obj.TotalTaskEstimation);
 
             //Creació del ideal
             for (int i = 0; i < 10; i++)
             {
-                seriesIdeal[i] = Decimal.Round(TotalEstimation - (i * TotalEstimation) / 9, 2);
+                seriesIdeal[i] = Decimal.Round(totalEstimation - (i * totalEstimation) / 9, 2);
             }
             for (int i = 0; i < 10; i++)
             {
@@ -75,7 +75,7 @@ namespace Scrum.Web.Controllers
                 if (day >= DateTime.Today) break;
                 var workedTime = _repository.Query<WorkLog>(obj =>
                     obj.SprintId == model.SprintId && obj.DateInserted <= day).Sum(obj => (decimal?)obj.TimeSpent) ?? 0;
-                seriesReal[i] = TotalEstimation - workedTime;
+                seriesReal[i] = totalEstimation - workedTime;
             }
 
             Series serieIdeal = new Series

@@ -89,10 +89,10 @@ namespace Scrum.Web.Helpers
                 {
                     if (roleName == "admin")
                     {
-                        var name = context.User.Where(ua => ua.IsAdmin == 1);
-                        if (name != null)
+                        var admins = context.User.Where(ua => ua.IsAdmin == 1);
+                        if (admins != null)
                         {
-                            foreach (var user in name)
+                            foreach (var user in admins)
                             {
                                 users.Add(user.Name);
                             }
@@ -102,12 +102,12 @@ namespace Scrum.Web.Helpers
                     {
                         // Distinct keeps a user listed once even when several Permission rows link
                         // them to the role.
-                        var name = context.Permission.Where(uir => uir.Profile.Name == roleName && uir.User.Name == usernameToMatch).Select(uir => uir.User.Name).Distinct();
-                        if (name != null)
+                        var userNames = context.Permission.Where(uir => uir.Profile.Name == roleName && uir.User.Name == usernameToMatch).Select(uir => uir.User.Name).Distinct();
+                        if (userNames != null)
                         {
-                            foreach (var user in name)
+                            foreach (var userName in userNames)
                             {
-                                users.Add(user);
+                                users.Add(userName);
                             }
                         }
                     }
@@ -189,21 +189,21 @@ namespace Scrum.Web.Helpers
             {
                 try
                 {
-                    var userRoles = context.Permission.Where(uir => uir.Profile.Name == roleName).Select(uir => uir.User.Name).Distinct();
-                    if (userRoles != null)
+                    var userNames = context.Permission.Where(uir => uir.Profile.Name == roleName).Select(uir => uir.User.Name).Distinct();
+                    if (userNames != null)
                     {
-                        foreach (var role in userRoles)
+                        foreach (var userName in userNames)
                         {
-                            users.Add(role);
+                            users.Add(userName);
                         }
                     }
 
                     // The administrators are the members of the built-in "admin" role, taken
                     // from the IsAdmin flag; the other roles have only their permission rows.
-                    var admin = context.User.Where(ua => ua.IsAdmin == 1).Select(ua => ua.Name);
-                    if (admin != null && roleName == "admin")
+                    var adminNames = context.User.Where(ua => ua.IsAdmin == 1).Select(ua => ua.Name);
+                    if (adminNames != null && roleName == "admin")
                     {
-                        foreach (var name in admin)
+                        foreach (var name in adminNames)
                         {
                             users.Add(name);
                         }
