@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Scrum.Web.Tests
 {
-    /// <summary>Administrators' jobs: projects and their roles, users and theirs.</summary>
+    /// <summary>Administrators' screens: projects and their roles, users and theirs.</summary>
     public class AdminTests : SiteTest
     {
         [Fact]

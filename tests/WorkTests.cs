@@ -11,7 +11,7 @@ using Task = Scrum.Web.Models.DAL.Task;
 
 namespace Scrum.Web.Tests
 {
-    /// <summary>The team's jobs: backlog, sprints, tasks and statistics, on the chosen projects.</summary>
+    /// <summary>The team's work: backlog, sprints, tasks and statistics, on the chosen projects.</summary>
     public class WorkTests : SiteTest
     {
         private static void Choose(params Project[] projects)
