@@ -85,36 +85,29 @@ namespace Scrum.Web.Helpers
 
             using (var context = new Scrum.Web.Models.DAL.ScrumEntities())
             {
-                try
+                if (roleName == "admin")
                 {
-                    if (roleName == "admin")
+                    var admins = context.User.Where(ua => ua.IsAdmin == 1);
+                    if (admins != null)
                     {
-                        var admins = context.User.Where(ua => ua.IsAdmin == 1);
-                        if (admins != null)
+                        foreach (var user in admins)
                         {
-                            foreach (var user in admins)
-                            {
-                                users.Add(user.Name);
-                            }
-                        }
-                    }
-                    else
-                    {
-                        // Distinct keeps a user listed once even when several Permission rows link
-                        // them to the role.
-                        var userNames = context.Permission.Where(uir => uir.Profile.Name == roleName && uir.User.Name == usernameToMatch).Select(uir => uir.User.Name).Distinct();
-                        if (userNames != null)
-                        {
-                            foreach (var userName in userNames)
-                            {
-                                users.Add(userName);
-                            }
+                            users.Add(user.Name);
                         }
                     }
                 }
-                catch
+                else
                 {
-                    throw;
+                    // Distinct keeps a user listed once even when several Permission rows link
+                    // them to the role.
+                    var userNames = context.Permission.Where(uir => uir.Profile.Name == roleName && uir.User.Name == usernameToMatch).Select(uir => uir.User.Name).Distinct();
+                    if (userNames != null)
+                    {
+                        foreach (var userName in userNames)
+                        {
+                            users.Add(userName);
+                        }
+                    }
                 }
             }
 
@@ -127,21 +120,14 @@ namespace Scrum.Web.Helpers
 
             using (var context = new Scrum.Web.Models.DAL.ScrumEntities())
             {
-                try
+                var roles = from r in context.Profile select r;
+                foreach (var role in roles)
                 {
-                    var roles = from r in context.Profile select r;
-                    foreach (var role in roles)
-                    {
-                        listRoles.Add(role.Name);
-                    }
-                    // "admin" is appended after the Profile names because it exists only as a
-                    // flag. If a Profile is also named "admin", the name appears twice.
-                    listRoles.Add("admin");
+                    listRoles.Add(role.Name);
                 }
-                catch
-                {
-                    throw;
-                }
+                // "admin" is appended after the Profile names because it exists only as a
+                // flag. If a Profile is also named "admin", the name appears twice.
+                listRoles.Add("admin");
             }
 
             return listRoles.ToArray();
@@ -152,31 +138,24 @@ namespace Scrum.Web.Helpers
             List<string> listRoles = new List<string>();
             using (var context = new Scrum.Web.Models.DAL.ScrumEntities())
             {
-                try
+                // Distinct removes repeats when a user has several permissions under one
+                // profile.
+                var rolesForUser = context.Permission.Where(r => r.User.Name == username).Select(r => r.Profile.Name).Distinct();
+                foreach (var role in rolesForUser)
                 {
-                    // Distinct removes repeats when a user has several permissions under one
-                    // profile.
-                    var rolesForUser = context.Permission.Where(r => r.User.Name == username).Select(r => r.Profile.Name).Distinct();
-                    foreach (var role in rolesForUser)
-                    {
-                        listRoles.Add(role);
-                    }
+                    listRoles.Add(role);
+                }
 
-                    var user = context.User.Where(us => us.Name == username).FirstOrDefault();
-                    if (user != null)
-                    {
-                        // Administrators get "admin" on top of their permission roles. A user with
-                        // no User row gets only permission roles.
-                        if (user.IsAdmin == 1)
-                        {
-                            listRoles.Add("admin");
-                        }
-                    }   
-                }
-                catch
+                var user = context.User.Where(us => us.Name == username).FirstOrDefault();
+                if (user != null)
                 {
-                    throw;
-                }
+                    // Administrators get "admin" on top of their permission roles. A user with
+                    // no User row gets only permission roles.
+                    if (user.IsAdmin == 1)
+                    {
+                        listRoles.Add("admin");
+                    }
+                }   
             }
 
             return listRoles.ToArray();
@@ -187,31 +166,24 @@ namespace Scrum.Web.Helpers
             List<string> users = new List<string>();
             using (var context = new Scrum.Web.Models.DAL.ScrumEntities())
             {
-                try
+                var userNames = context.Permission.Where(uir => uir.Profile.Name == roleName).Select(uir => uir.User.Name).Distinct();
+                if (userNames != null)
                 {
-                    var userNames = context.Permission.Where(uir => uir.Profile.Name == roleName).Select(uir => uir.User.Name).Distinct();
-                    if (userNames != null)
+                    foreach (var userName in userNames)
                     {
-                        foreach (var userName in userNames)
-                        {
-                            users.Add(userName);
-                        }
-                    }
-
-                    // The administrators are the members of the built-in "admin" role, taken
-                    // from the IsAdmin flag; the other roles have only their permission rows.
-                    var adminNames = context.User.Where(ua => ua.IsAdmin == 1).Select(ua => ua.Name);
-                    if (adminNames != null && roleName == "admin")
-                    {
-                        foreach (var name in adminNames)
-                        {
-                            users.Add(name);
-                        }
+                        users.Add(userName);
                     }
                 }
-                catch
+
+                // The administrators are the members of the built-in "admin" role, taken
+                // from the IsAdmin flag; the other roles have only their permission rows.
+                var adminNames = context.User.Where(ua => ua.IsAdmin == 1).Select(ua => ua.Name);
+                if (adminNames != null && roleName == "admin")
                 {
-                    throw;
+                    foreach (var name in adminNames)
+                    {
+                        users.Add(name);
+                    }
                 }
             }
 
@@ -250,7 +222,7 @@ namespace Scrum.Web.Helpers
         }
 
         /// <summary>
-        /// This one has no catch, so database errors reach the caller.
+        /// Database errors reach the caller.
         /// "admin" exists only if a Profile row carries that name.
         /// </summary>
         public override bool RoleExists(string roleName)
