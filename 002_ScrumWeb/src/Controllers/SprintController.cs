@@ -60,7 +60,7 @@ namespace Scrum.Web.Controllers
                 
                 item.CanAssignOrFinnishTask = _repository.All<Permission>().Any(per => per.ProjectId == item.ProjectId && per.ProfileId == (int)Config.Profile.Developer && per.UserId == userId);
                 item.CanCreateSprint = _repository.All<Permission>().Any(per => per.ProjectId == item.ProjectId && (per.ProfileId == (int)Config.Profile.ProductOwner || per.ProfileId == (int)Config.Profile.Developer) && per.UserId == userId);
-                item.CanFinnishSprint = _repository.All<Permission>().Any(per => per.ProjectId == item.ProjectId && (per.ProfileId == (int)Config.Profile.ProductOwner || per.ProfileId == (int)Config.Profile.ScrumMaster) && per.UserId == userId);
+                item.CanFinnishSprint = CanFinnishSprint(item.ProjectId, userId);
             }
 
             return View(model);
@@ -225,9 +225,8 @@ namespace Scrum.Web.Controllers
                 return HttpNotFound();
             }
 
-            //Només el Product Owner o l'Scrum Master del projecte poden finalitzar el sprint
             var userId = (int)_membershipService.GetUser().ProviderUserKey;
-            if (!_repository.All<Permission>().Any(per => per.ProjectId == sprint.ProjectId && (per.ProfileId == (int)Config.Profile.ProductOwner || per.ProfileId == (int)Config.Profile.ScrumMaster) && per.UserId == userId))
+            if (!CanFinnishSprint(sprint.ProjectId, userId))
             {
                 return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
@@ -511,6 +510,12 @@ namespace Scrum.Web.Controllers
 
             return RedirectToAction("ManageTasks", new { id = userHistoryId, projectid = projectId });
         } // DeleteTask
+
+        //Només el Product Owner o l'Scrum Master del projecte poden finalitzar el sprint
+        private bool CanFinnishSprint(int projectId, int userId)
+        {
+            return _repository.All<Permission>().Any(per => per.ProjectId == projectId && (per.ProfileId == (int)Config.Profile.ProductOwner || per.ProfileId == (int)Config.Profile.ScrumMaster) && per.UserId == userId);
+        } // CanFinnishSprint
 
         protected override void Dispose(bool disposing)
         {
